@@ -155,7 +155,7 @@ namespace TransACTION
 			
 			SqlCeDataReader reader = null;
 			// When no row matches, the defaults come back unchanged: empty name, fresh Guid,
-			// current time. Save treats the empty name as "not yet stored".
+			// current time. Save treats the fresh Guid as "not yet stored".
 			Account account = new Account();
 
 			try
@@ -199,9 +199,8 @@ namespace TransACTION
 
 			try
 			{
-				// A matching row with an empty AccountName looks the same as no row, so saving
-				// such an account tries a second INSERT with the same Guid.
-				if (LoadAccountByGuid(this.Guid).AccountName == String.Empty)
+				// No row matches when the account that comes back has another Guid.
+				if (LoadAccountByGuid(this.Guid).Guid != this.Guid)
 				{
 					// Column order in the table must match this VALUES list, since no column names
 					// are given.

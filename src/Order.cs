@@ -51,8 +51,8 @@ namespace TransACTION
 
 		public static Order LoadOrderByGuid(Guid guid)
 		{
-			// Defaults survive when no row matches, including AccountGuid = Guid.Empty, which Save
-			// reads as "not yet stored".
+			// Defaults survive when no row matches, including a fresh Guid, which Save reads as
+			// "not yet stored".
 			Order order = new Order();
 
 			SqlCeCommand command = new SqlCeCommand("SELECT * FROM Orders WHERE Guid=@Guid",
@@ -104,9 +104,8 @@ namespace TransACTION
 
 			try
 			{
-				// A row whose AccountGuid is Guid.Empty is taken as missing, so an order saved
-				// without an account is inserted again on each save.
-				if (LoadOrderByGuid(this.Guid).AccountGuid == Guid.Empty)
+				// No row matches when the order that comes back has another Guid.
+				if (LoadOrderByGuid(this.Guid).Guid != this.Guid)
 				{
 					// Column order in the table must match this VALUES list, since no column names
 					// are given.

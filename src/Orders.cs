@@ -44,9 +44,8 @@ namespace TransACTION
                     currentOrder.NextRun = (DateTime)reader["NextRun"];
                     currentOrder.OType = (OrderType)Enum.Parse(typeof(OrderType), reader["OType"].ToString());
                     currentOrder.Service = (string)reader["Service"];
-                    // Status is read as a byte. Only 1 sets it to true, and any other value leaves
-                    // the Order's default.
-                    if( (byte)reader["Status"]==1) currentOrder.Status=true;
+                    // Status is stored as a byte; only 1 reads as true, any other value as false.
+                    currentOrder.Status = (byte)reader["Status"] == 1;
                     currentOrder.Type = (TransactionType)Enum.Parse(typeof(TransactionType), reader["Type"].ToString());
                     currentOrder.Value = (decimal)reader["Value"];
                     returnList.Add(currentOrder);

@@ -94,11 +94,9 @@ namespace TransACTION
 
             try
             {
-                // An existing row is detected by a non-empty AccountGuid, since
-                // LoadTransactionByGuid returns a default Transaction with Guid.Empty when no row
-                // matches. A transaction saved with an empty AccountGuid is therefore inserted
-                // again on every save.
-                if (LoadTransactionByGuid(Guid).AccountGuid == Guid.Empty)
+                // LoadTransactionByGuid returns a default Transaction with a fresh Guid when no
+                // row matches, so another Guid means the transaction is not yet stored.
+                if (LoadTransactionByGuid(Guid).Guid != Guid)
                 {
                     // Values are given by column position, so the parameter order must match the
                     // column order of the Transactions table.
