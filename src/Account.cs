@@ -179,6 +179,7 @@ namespace TransACTION
 			catch (SqlCeException ex)
 			{
 				MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				throw;
 			}
 			finally
 			{

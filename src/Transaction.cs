@@ -34,8 +34,8 @@ namespace TransACTION
             // the last one.
             SqlCeCommand cmd       = new SqlCeCommand("SELECT * FROM Transactions WHERE Guid=@Guid", Constants.Connection);
             SqlCeDataReader reader = null;
-            // When no row is found or a SqlCeException is caught, this default object is returned
-            // with a fresh Guid and an empty AccountGuid.
+            // When no row is found, this default object is returned with a fresh Guid and an empty
+            // AccountGuid.
             Transaction returnTransaction = new Transaction();
 
 
@@ -66,9 +66,10 @@ namespace TransACTION
             catch (SqlCeException sqlEx)
             {
                 
-                // Database errors are shown to the user and not rethrown, so callers cannot tell a
-                // failure from a missing row.
+                // Database errors are shown to the user and rethrown, so callers such as Save can
+                // tell a failure from a missing row.
                 MessageBox.Show(sqlEx.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                throw;
 
             }
             finally
