@@ -1,7 +1,7 @@
 using System;
 using TransACTION;
 
-// One pass through the library's jobs: an account, its transactions, a standing order run once,
+// One pass through the library: an account, its transactions, a standing order run once,
 // then the account closed with all that it holds.
 class Program
 {

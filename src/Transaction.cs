@@ -14,7 +14,7 @@ namespace TransACTION
             Note = string.Empty;
             Service = string.Empty;
             Type = TransactionType.Debit;
-            Value = (decimal)0.0;
+            Value = 0M;
         }
 
         public Guid Guid { get; set; }
